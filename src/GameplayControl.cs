@@ -23,7 +23,7 @@ public class GameplayControl : MonoBehaviour
 	public AudioClip blockSound;
 	public AudioClip deathSound;
 
-	// none until the first death decides it: then won or lost, and it stays.
+	// none until a death decides the fight: then won or lost, and it stays.
 	public string result = "none";
 
 	List<StickMan> stickMen = new List<StickMan>();
