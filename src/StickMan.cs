@@ -458,7 +458,7 @@ public class StickMan : MonoBehaviour
 	}
 
 	private void CastWeapon(){
-		if(currentHealth<0)
+		if(currentHealth<=0)
 			return;
 		
 		if (leftWpn != null && rightWpn != null)
