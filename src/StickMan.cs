@@ -468,7 +468,7 @@ public class StickMan : MonoBehaviour
 		int rand = UnityEngine.Random.Range (0, 9);
 		if (rand == 5)
 			rand = UnityEngine.Random.Range (6, 9);
-		BaseWeapon weapon = Instantiate(GameplayControl.instance.Weapons[rand]) as BaseWeapon;
+		BaseWeapon weapon = Instantiate(GameplayControl.instance.Weapons[rand]);
 
 		if (rightWpn == null)
 			this.setWeaponToRight (weapon);
