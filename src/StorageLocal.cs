@@ -14,10 +14,7 @@ public class StorageLocal {
 	/// </summary>
 	public static String get (String key)
 	{
-		String val = PlayerPrefs.GetString (key);
-		if (!String.IsNullOrEmpty(val))
-			return val;
-		return val;
+		return PlayerPrefs.GetString (key);
 	}
 
 
